@@ -43,10 +43,10 @@ namespace MfpService.Services
                                | NotifyFilters.LastAccess
             };
 
-            // Watcher events arrive on thread-pool threads while these sets are plain HashSet and
-            // SortedSet.
-            _tiffWatcher.Created += (sender, args) => { ProcessFile(args.Name, _tiffPendingFiles, _pendingFiles); };
-            _tiffWatcher.Deleted += (sender, args) => { FileDeleted(args.Name, _tiffPendingFiles, _pendingFiles); };
+            // Watcher events arrive on thread-pool threads, so every handler takes _pendingFiles as
+            // the lock over the plain HashSet and SortedSet.
+            _tiffWatcher.Created += (sender, args) => { lock (_pendingFiles) ProcessFile(args.Name, _tiffPendingFiles, _pendingFiles); };
+            _tiffWatcher.Deleted += (sender, args) => { lock (_pendingFiles) FileDeleted(args.Name, _tiffPendingFiles, _pendingFiles); };
 
             _xmlWatcher = new FileSystemWatcher(xmlFolder)
             {
@@ -57,8 +57,8 @@ namespace MfpService.Services
                                | NotifyFilters.LastAccess
             };
 
-            _xmlWatcher.Created += (sender, args) => { ProcessFile(args.Name, _xmlPendingFiles, _pendingFiles); };
-            _xmlWatcher.Deleted += (sender, args) => { FileDeleted(args.Name, _xmlPendingFiles, _pendingFiles); };
+            _xmlWatcher.Created += (sender, args) => { lock (_pendingFiles) ProcessFile(args.Name, _xmlPendingFiles, _pendingFiles); };
+            _xmlWatcher.Deleted += (sender, args) => { lock (_pendingFiles) FileDeleted(args.Name, _xmlPendingFiles, _pendingFiles); };
         }
 
         private void FileDeleted(string fileName, ISet<string> extPendingFiles, ISet<string> pendingFiles)
