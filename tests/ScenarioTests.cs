@@ -1,0 +1,63 @@
+using System.IO;
+using Xunit;
+using static MfpServiceTests.ServiceRun;
+
+namespace MfpServiceTests
+{
+    public class ScenarioTests
+    {
+        [Fact]
+        public void CheckScenario1MarksThePairInPlace()
+        {
+            var workflows = new { CheckWorkflow = new { Scenarios1 = new[] { new { Name = "c1", TiffExtension = "tif", Destination = "d" } } } };
+            using var run = new ServiceRun(workflows, "d").Start();
+
+            Drop("d", "a.tif", "a.xml");
+
+            Assert.True(WaitFor(() => File.Exists("d/a.TODO")));
+            Assert.True(File.Exists("d/a.tif") && File.Exists("d/a.xml"));
+        }
+
+        [Fact]
+        public void CheckScenario2MovesThePairIntoDestination()
+        {
+            var workflows = new { CheckWorkflow = new { Scenarios2 = new[] { new { Name = "c2", TiffExtension = "tif", TempFolder = "t", Destination = "d" } } } };
+            using var run = new ServiceRun(workflows, "t", "d").Start();
+
+            Drop("t", "a.tif", "a.xml");
+
+            Assert.True(WaitFor(() => File.Exists("d/a.TODO")));
+            Assert.True(File.Exists("d/a.tif") && File.Exists("d/a.xml"));
+            Assert.Empty(Directory.GetFiles("t"));
+        }
+
+        [Fact]
+        public void HqScenario1RemovesTheCopiesAndMarksThePair()
+        {
+            var workflows = new { HqWorkflow = new { Scenarios1 = new[] { new { Name = "h1", TiffExtension = "tif", TiffFolder = "tiff", XmlFolder = "xml", Destination = "d" } } } };
+            using var run = new ServiceRun(workflows, "tiff", "xml", "d").Start();
+            File.WriteAllText("xml/a.tif", "copy");
+            File.WriteAllText("tiff/a.xml", "copy");
+
+            Drop("tiff", "a.tif");
+            Drop("xml", "a.xml");
+
+            Assert.True(WaitFor(() => File.Exists("d/a.TODO")));
+            Assert.False(File.Exists("xml/a.tif") || File.Exists("tiff/a.xml"));
+            Assert.True(File.Exists("tiff/a.tif") && File.Exists("xml/a.xml"));
+        }
+
+        [Fact]
+        public void HqScenario2MovesEachFileToItsFolder()
+        {
+            var workflows = new { HqWorkflow = new { Scenarios2 = new[] { new { Name = "h2", TiffExtension = "tiff", TempFolder = "t", TiffFolder = "tiff", XmlFolder = "xml", Destination = "d" } } } };
+            using var run = new ServiceRun(workflows, "t", "tiff", "xml", "d").Start();
+
+            Drop("t", "a.tiff", "a.xml");
+
+            Assert.True(WaitFor(() => File.Exists("d/a.TODO")));
+            Assert.True(File.Exists("tiff/a.tiff") && File.Exists("xml/a.xml"));
+            Assert.Empty(Directory.GetFiles("t"));
+        }
+    }
+}
