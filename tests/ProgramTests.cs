@@ -12,8 +12,7 @@ namespace MfpServiceTests
         [Fact]
         public void TheServiceHandlesPairsDroppedAtOnceUntilControlCAndLogsToConsoleAndEventLog()
         {
-            var workflows = new { CheckWorkflow = new { Scenarios1 = new[] { new { Name = "c1", TiffExtension = "tif", Destination = "d" } } } };
-            using var run = new ServiceRun(workflows, "d");
+            using var run = new ServiceRun(CheckScenario1, "d");
             var console = new StringBuilder();
             string ConsoleText() { lock (console) return console.ToString(); }
             // SIGINT is reset to its default so that Control+C reaches the service even where the

@@ -10,9 +10,6 @@ namespace MfpServiceTests
     /// </summary>
     public class RuleTests
     {
-        private static readonly object CheckScenario1 = new { CheckWorkflow = new { Scenarios1 = new[] { new { Name = "c1", TiffExtension = "tif", Destination = "d" } } } };
-        private static readonly object CheckScenario2 = new { CheckWorkflow = new { Scenarios2 = new[] { new { Name = "c2", TiffExtension = "tif", TempFolder = "t", Destination = "d" } } } };
-
         [Fact]
         public void APairIsHandledOnlyWhenBothFilesExist()
         {

@@ -9,8 +9,7 @@ namespace MfpServiceTests
         [Fact]
         public void CheckScenario1MarksThePairInPlace()
         {
-            var workflows = new { CheckWorkflow = new { Scenarios1 = new[] { new { Name = "c1", TiffExtension = "tif", Destination = "d" } } } };
-            using var run = new ServiceRun(workflows, "d").Start();
+            using var run = new ServiceRun(CheckScenario1, "d").Start();
 
             Drop("d", "a.tif", "a.xml");
 
@@ -21,8 +20,7 @@ namespace MfpServiceTests
         [Fact]
         public void CheckScenario2MovesThePairIntoDestination()
         {
-            var workflows = new { CheckWorkflow = new { Scenarios2 = new[] { new { Name = "c2", TiffExtension = "tif", TempFolder = "t", Destination = "d" } } } };
-            using var run = new ServiceRun(workflows, "t", "d").Start();
+            using var run = new ServiceRun(CheckScenario2, "t", "d").Start();
 
             Drop("t", "a.tif", "a.xml");
 

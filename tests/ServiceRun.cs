@@ -18,6 +18,8 @@ namespace MfpServiceTests
     public sealed class ServiceRun : IDisposable
     {
         public static readonly TimeSpan Limit = TimeSpan.FromSeconds(20);
+        public static readonly object CheckScenario1 = new { CheckWorkflow = new { Scenarios1 = new[] { new { Name = "c1", TiffExtension = "tif", Destination = "d" } } } };
+        public static readonly object CheckScenario2 = new { CheckWorkflow = new { Scenarios2 = new[] { new { Name = "c2", TiffExtension = "tif", TempFolder = "t", Destination = "d" } } } };
 
         private readonly string _previousDirectory = Environment.CurrentDirectory;
         private MfpService.MfpService _service;
