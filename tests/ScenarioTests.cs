@@ -1,4 +1,9 @@
+using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
+using Serilog;
+using Serilog.Core;
+using Serilog.Events;
 using Xunit;
 using static MfpServiceTests.ServiceRun;
 
@@ -49,13 +54,27 @@ namespace MfpServiceTests
         public void HqScenario2MovesEachFileToItsFolder()
         {
             var workflows = new { HqWorkflow = new { Scenarios2 = new[] { new { Name = "h2", TiffExtension = "tiff", TempFolder = "t", TiffFolder = "tiff", XmlFolder = "xml", Destination = "d" } } } };
+            var errors = new ErrorSink();
+            Log.Logger = new LoggerConfiguration().WriteTo.Sink(errors, LogEventLevel.Error).CreateLogger();
             using var run = new ServiceRun(workflows, "t", "tiff", "xml", "d").Start();
+            File.WriteAllText("tiff/b.tiff", "earlier");
 
-            Drop("t", "a.tiff", "a.xml");
+            Drop("t", "a.tiff", "a.xml", "b.tiff", "b.xml");
 
             Assert.True(WaitFor(() => File.Exists("d/a.TODO")));
             Assert.True(File.Exists("tiff/a.tiff") && File.Exists("xml/a.xml"));
-            Assert.Empty(Directory.GetFiles("t"));
+            Assert.False(File.Exists("t/a.tiff") || File.Exists("t/a.xml"));
+            // A pair whose image is already in TiffFolder can not be moved: it is logged, not marked.
+            Assert.True(WaitFor(() => errors.Messages.Contains("Can not process \"b\"")));
+            Assert.False(File.Exists("d/b.TODO"));
+            Log.CloseAndFlush();
+        }
+
+        private sealed class ErrorSink : ILogEventSink
+        {
+            public ConcurrentQueue<string> Messages { get; } = new ConcurrentQueue<string>();
+
+            public void Emit(LogEvent logEvent) => Messages.Enqueue(logEvent.RenderMessage());
         }
     }
 }

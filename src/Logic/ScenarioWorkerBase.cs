@@ -129,6 +129,10 @@ namespace MfpService.Logic
             {
                 Log.Information("ProcessFile Cancelled");
             }
+            catch (Exception err)
+            {
+                Log.Error(err, "Can not process {file}", newFile);
+            }
         }
     }
 }

@@ -7,7 +7,8 @@ using Serilog;
 namespace MfpService.Logic.HqWorkflow
 {
     /// <summary>
-    /// Deletes the pair from the watched folders and leaves a marker in Destination.
+    /// Deletes the image's copy from XmlFolder and the XML's copy from TiffFolder, and leaves a
+    /// marker in Destination.
     /// </summary>
     public sealed class Scenario1Worker : ScenarioWorkerBase
     {

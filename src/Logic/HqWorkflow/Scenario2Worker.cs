@@ -67,8 +67,8 @@ namespace MfpService.Logic.HqWorkflow
             Log.Debug("Moving {fileName} from {src} to {dest}", tiffFile, TiffInputDirectory, TiffOutputDirectory);
             var tiffPath = Path.Combine(TiffInputDirectory, tiffFile);
             var tiffDestPath = Path.Combine(TiffOutputDirectory, tiffFile);
-            // File.Move throws if the destination exists; the exception ends the unawaited task
-            // and no marker is written.
+            // File.Move throws if the destination exists; the exception is logged and no marker is
+            // written.
             File.Move(tiffPath, tiffDestPath);
 
             //Move xml
