@@ -6,7 +6,6 @@ using Serilog;
 
 namespace MfpService.Logic.CheckWorkflow
 {
-    #region Scenario1
     /// <summary>
     /// Pairs are left in place; only a marker is written beside them in Destination.
     /// </summary>
@@ -52,5 +51,4 @@ namespace MfpService.Logic.CheckWorkflow
             File.Create(todoFile).Close();
         }
     }
-    #endregion
 }
